@@ -1,0 +1,123 @@
+using Microsoft.Data.Sqlite;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Customexecution.Tests
+{
+    public class ProgramTests
+    {
+        private const string Done = "Tables checked and created successfully.";
+
+        private static readonly string[] ExistingObjects =
+        {
+            "tbl_ERPKindDisbursment", "View_MainCalculationInfo", "tbl_LoanApplication",
+            "tbl_LoanApplicationReport", "tbl_ISPRIClaimData", "tbl_ClaimApplicationReport"
+        };
+
+        private static readonly string[] FirstFourTables = { "tbl_ERPRecovery", "tbl_ERPShares", "tbl_ERPThrift", "tbl_ERPLandDeclaration" };
+
+        /// <summary>
+        /// A fresh folder for ApplicationData, which .NET reads from XDG_CONFIG_HOME on Linux.
+        /// </summary>
+        private static string NewConfigHome()
+        {
+            return Directory.CreateTempSubdirectory("customexecution").FullName;
+        }
+
+        private static string DbPath(string configHome)
+        {
+            return Path.Combine(configHome, "ELVELIAConnect", "ELVELIAAutomationdb.mdb");
+        }
+
+        /// <summary>
+        /// The database that the program upgrades, made from stubs/existing-db.sql, then changed by
+        /// extraSql.
+        /// </summary>
+        private static void CreateExistingDb(string configHome, string extraSql = "")
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(DbPath(configHome)));
+            Query(configHome, File.ReadAllText("existing-db.sql") + extraSql);
+        }
+
+        /// <summary>
+        /// Runs sql and returns its first column.
+        /// </summary>
+        private static SortedSet<string> Query(string configHome, string sql)
+        {
+            SortedSet<string> values = new SortedSet<string>(StringComparer.Ordinal);
+            using (SqliteConnection connection = new SqliteConnection("Pooling=False;Data Source=" + DbPath(configHome)))
+            {
+                connection.Open();
+                using (SqliteCommand command = new SqliteCommand(sql, connection))
+                using (SqliteDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        values.Add(reader.GetString(0));
+                    }
+                }
+            }
+            return values;
+        }
+
+        private static SortedSet<string> Objects(string configHome)
+        {
+            return Query(configHome, "SELECT name FROM sqlite_master WHERE name NOT LIKE 'sqlite%'");
+        }
+
+        private static SortedSet<string> Columns(string configHome, string table)
+        {
+            return Query(configHome, $"SELECT name FROM pragma_table_info('{table}')");
+        }
+
+        /// <summary>
+        /// Starts the built program as its users do, and returns what it printed.
+        /// </summary>
+        private static string RunProgram(string configHome)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", typeof(Program).Assembly.Location) { RedirectStandardOutput = true };
+            start.Environment["XDG_CONFIG_HOME"] = configHome;
+            using (Process process = Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output.Trim();
+            }
+        }
+
+        [Fact]
+        public void CheckAndCreateTable_MakesOlderRecoveryLayoutOnlyWhereNoTableOrViewOfThatNameStands()
+        {
+            string configHome = NewConfigHome();
+            // Program fixes its database path when first used.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+            CreateExistingDb(configHome);
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                Program.CheckAndCreateTable();
+                Assert.Equal(new SortedSet<string>(StringComparer.Ordinal)
+                {
+                    "AdmissionNumber", "LoanAccount", "FarmerName", "LoanType", "Purpose", "AcitivityType",
+                    "VaucharType", "Amount", "PacsVauchar", "LedgerFolio", "BatchDate", "Remark"
+                }, Columns(configHome, "tbl_ERPRecovery"));
+
+                Program.CheckAndCreateTable();
+                Query(configHome, "DROP TABLE tbl_ERPRecovery; CREATE VIEW tbl_ERPRecovery AS SELECT ID FROM tbl_LoanApplication;");
+                Program.CheckAndCreateTable();
+                Assert.Equal(new[] { "view" }, Query(configHome, "SELECT type FROM sqlite_master WHERE name = 'tbl_ERPRecovery'"));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            // A second CREATE TABLE would have failed and printed its message.
+            Assert.Equal("", output.ToString());
+        }
+    }
+}
