@@ -13,6 +13,7 @@ namespace Customexecution
         private static string strkccautomation = Connection.ELVELIAAutomationConnectionString;
         static void Main(string[] args)
         {
+            new Program().DBModificationExecute();
             Console.WriteLine("Tables checked and created successfully.");
         }
 
@@ -132,6 +133,10 @@ namespace Customexecution
                     if (!ColumnExists(c, "tbl_ClaimApplicationReport", "FinancialYear"))
                     {
                         AddColumns_tbl_ClaimApplicationReport(c);
+                    }
+                    if (!ViewExists(c, "View_FarmerInfoISP"))
+                    {
+                        CreateViewISPFarmer(c);
                     }
                 }
                 catch (Exception ex)

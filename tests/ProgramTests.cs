@@ -119,5 +119,68 @@ namespace Customexecution.Tests
             // A second CREATE TABLE would have failed and printed its message.
             Assert.Equal("", output.ToString());
         }
+
+        [Fact]
+        public void Main_UpgradesTheDatabaseAndASecondRunChangesNothing()
+        {
+            string configHome = NewConfigHome();
+            CreateExistingDb(configHome);
+
+            Assert.Equal(Done, RunProgram(configHome));
+
+            SortedSet<string> expected = new SortedSet<string>(ExistingObjects, StringComparer.Ordinal)
+            {
+                "tbl_ERPMemberMaster", "tbl_ERPTransactions", "tbl_FarmerPlaceInfo", "tbl_FarmerInfo",
+                "tbl_ISPTransaction", "tbl_ISPTransaction_Temp", "idx_ledger", "tbl_InterestSubventionClaimData",
+                "View_FarmerInfoISP"
+            };
+            expected.UnionWith(FirstFourTables);
+            Assert.Equal(expected, Objects(configHome));
+            Assert.Contains("SaleRate", Columns(configHome, "tbl_ERPKindDisbursment"));
+            Assert.Contains("PlaceId", Columns(configHome, "View_MainCalculationInfo"));
+            Assert.Superset(new SortedSet<string> { "PrimaryActivity", "SurveyNumber", "KhataNumber", "LandArea", "DairyStockName", "Unit", "FishriesAllied" },
+                Columns(configHome, "tbl_LoanApplication"));
+            Assert.Superset(new SortedSet<string> { "ActivityType", "LoanName" }, Columns(configHome, "tbl_ISPRIClaimData"));
+            Assert.Contains("LoanType", Columns(configHome, "tbl_InterestSubventionClaimData"));
+            Assert.Superset(new SortedSet<string> { "Season", "FinancialYear" }, Columns(configHome, "tbl_ClaimApplicationReport"));
+
+            SortedSet<string> schema = Query(configHome, "SELECT sql FROM sqlite_master WHERE sql IS NOT NULL");
+            Assert.Equal(Done, RunProgram(configHome));
+            Assert.Equal(schema, Query(configHome, "SELECT sql FROM sqlite_master WHERE sql IS NOT NULL"));
+        }
+
+        [Fact]
+        public void Main_StopsAtTheFirstFailedStepAndKeepsTheStepsBefore()
+        {
+            string configHome = NewConfigHome();
+            CreateExistingDb(configHome, "DROP TABLE tbl_ERPKindDisbursment;");
+
+            Assert.Contains("Error: ", RunProgram(configHome));
+
+            SortedSet<string> expected = new SortedSet<string>(ExistingObjects, StringComparer.Ordinal);
+            expected.Remove("tbl_ERPKindDisbursment");
+            expected.UnionWith(FirstFourTables);
+            Assert.Equal(expected, Objects(configHome));
+        }
+
+        [Fact]
+        public void Main_ReportsAMissingDatabaseFileAndMakesNone()
+        {
+            string configHome = NewConfigHome();
+            Directory.CreateDirectory(Path.GetDirectoryName(DbPath(configHome)));
+
+            Assert.Contains("Error: ", RunProgram(configHome));
+            Assert.False(File.Exists(DbPath(configHome)));
+        }
+
+        [Fact]
+        public void Main_AddsLoanNameWhereActivityTypeAlreadyStands()
+        {
+            string configHome = NewConfigHome();
+            CreateExistingDb(configHome, "ALTER TABLE tbl_ISPRIClaimData ADD COLUMN ActivityType TEXT(255);");
+
+            Assert.Equal(Done, RunProgram(configHome));
+            Assert.Contains("LoanName", Columns(configHome, "tbl_ISPRIClaimData"));
+        }
     }
 }
