@@ -43,20 +43,23 @@ namespace Customexecution.Tests
         }
 
         /// <summary>
-        /// Runs sql and returns its first column.
+        /// Runs sql, with table as $table, and returns its first column.
         /// </summary>
-        private static SortedSet<string> Query(string configHome, string sql)
+        private static SortedSet<string> Query(string configHome, string sql, string table = null)
         {
             SortedSet<string> values = new SortedSet<string>(StringComparer.Ordinal);
             using (SqliteConnection connection = new SqliteConnection("Pooling=False;Data Source=" + DbPath(configHome)))
             {
                 connection.Open();
                 using (SqliteCommand command = new SqliteCommand(sql, connection))
-                using (SqliteDataReader reader = command.ExecuteReader())
                 {
-                    while (reader.Read())
+                    command.Parameters.AddWithValue("$table", (object)table ?? DBNull.Value);
+                    using (SqliteDataReader reader = command.ExecuteReader())
                     {
-                        values.Add(reader.GetString(0));
+                        while (reader.Read())
+                        {
+                            values.Add(reader.GetString(0));
+                        }
                     }
                 }
             }
@@ -70,7 +73,7 @@ namespace Customexecution.Tests
 
         private static SortedSet<string> Columns(string configHome, string table)
         {
-            return Query(configHome, $"SELECT name FROM pragma_table_info('{table}')");
+            return Query(configHome, "SELECT name FROM pragma_table_info($table)", table);
         }
 
         /// <summary>
