@@ -81,9 +81,9 @@ namespace Customexecution
                     {
                         CreateTableFarmerInfo(c);
                     }
-                    // Only PrimaryActivity is tested, so the other six columns are added only on a
-                    // run where PrimaryActivity is still missing.
-                    if (!ColumnExists(c, "tbl_LoanApplication", "PrimaryActivity"))
+                    // FishriesAllied is added last, so it is still missing after a run that stopped
+                    // partway through the columns, and the method adds just what is absent.
+                    if (!ColumnExists(c, "tbl_LoanApplication", "PrimaryActivity") || !ColumnExists(c, "tbl_LoanApplication", "FishriesAllied"))
                     {
                         AddColumns_tbl_LoanApplication(c);
                     }
@@ -141,9 +141,10 @@ namespace Customexecution
                 }
                 catch (Exception ex)
                 {
-                    // Only the message is printed and nothing is rethrown, so the caller cannot
-                    // tell a partial run from a full one.
+                    // The message is printed and the exception rethrown, so the caller can tell a
+                    // partial run from a full one.
                     Console.WriteLine("Error: " + ex.Message);
+                    throw;
                 }
             }
         }

@@ -158,7 +158,9 @@ namespace Customexecution.Tests
             string configHome = NewConfigHome();
             CreateExistingDb(configHome, "DROP TABLE tbl_ERPKindDisbursment;");
 
-            Assert.Contains("Error: ", RunProgram(configHome));
+            string output = RunProgram(configHome);
+            Assert.Contains("Error: ", output);
+            Assert.DoesNotContain(Done, output);
 
             SortedSet<string> expected = new SortedSet<string>(ExistingObjects, StringComparer.Ordinal);
             expected.Remove("tbl_ERPKindDisbursment");
@@ -177,13 +179,16 @@ namespace Customexecution.Tests
         }
 
         [Fact]
-        public void Main_AddsLoanNameWhereActivityTypeAlreadyStands()
+        public void Main_AddsTheColumnsStillMissingWhereTheFirstOfTheirStepAlreadyStands()
         {
             string configHome = NewConfigHome();
-            CreateExistingDb(configHome, "ALTER TABLE tbl_ISPRIClaimData ADD COLUMN ActivityType TEXT(255);");
+            CreateExistingDb(configHome, "ALTER TABLE tbl_ISPRIClaimData ADD COLUMN ActivityType TEXT(255);"
+                + "ALTER TABLE tbl_LoanApplication ADD COLUMN PrimaryActivity TEXT(255);");
 
             Assert.Equal(Done, RunProgram(configHome));
             Assert.Contains("LoanName", Columns(configHome, "tbl_ISPRIClaimData"));
+            Assert.Superset(new SortedSet<string> { "SurveyNumber", "KhataNumber", "LandArea", "DairyStockName", "Unit", "FishriesAllied" },
+                Columns(configHome, "tbl_LoanApplication"));
         }
     }
 }
