@@ -439,8 +439,8 @@ namespace Customexecution
 
         private static void AddRateColumn_KindDistribution(OleDbConnection connection)
         {
-            string createTableQuery = @"ALTER TABLE tbl_ERPKindDisbursment ADD COLUMN SaleRate TEXT(255);";
-            using (OleDbCommand command = new OleDbCommand(createTableQuery, connection))
+            string alterQuery = @"ALTER TABLE tbl_ERPKindDisbursment ADD COLUMN SaleRate TEXT(255);";
+            using (OleDbCommand command = new OleDbCommand(alterQuery, connection))
             {
                 command.ExecuteNonQuery();
             }
@@ -448,8 +448,8 @@ namespace Customexecution
 
         private static void AddPlaceIdColumn_View_MainCalculationInfo(OleDbConnection connection)
         {
-            string createTableQuery = @"ALTER TABLE View_MainCalculationInfo ADD COLUMN PlaceId TEXT(255);";
-            using (OleDbCommand command = new OleDbCommand(createTableQuery, connection))
+            string alterQuery = @"ALTER TABLE View_MainCalculationInfo ADD COLUMN PlaceId TEXT(255);";
+            using (OleDbCommand command = new OleDbCommand(alterQuery, connection))
             {
                 command.ExecuteNonQuery();
             }
@@ -560,11 +560,11 @@ GROUP BY EM.AdmissionNumber, EM.MemberName, EM.FatherName, EM.Gender, EM.CastCat
         /// </summary>
         private static void CreateIndexISPTransactions(OleDbConnection connection)
         {
-            string createTableQuery = @"
+            string createIndexQuery = @"
     CREATE INDEX idx_ledger
     ON tbl_ISPTransaction
     (AdmissionNumber, LoanType, TransactionDate, ID);";
-            using (OleDbCommand command = new OleDbCommand(createTableQuery, connection))
+            using (OleDbCommand command = new OleDbCommand(createIndexQuery, connection))
             {
                 command.ExecuteNonQuery();
             }
@@ -580,8 +580,8 @@ GROUP BY EM.AdmissionNumber, EM.MemberName, EM.FatherName, EM.Gender, EM.CastCat
                 try
                 {
                     c.Open();
-                    string checkTableQuery = "tbl_ERPRecovery";
-                    System.Data.DataTable schema = c.GetSchema("Tables", new string[] { null, null, checkTableQuery, null });
+                    string tableName = "tbl_ERPRecovery";
+                    System.Data.DataTable schema = c.GetSchema("Tables", new string[] { null, null, tableName, null });
                     if (schema.Rows.Count == 0)
                     {
                         // CreateTableERP opens a second connection of its own while c is still
